@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LeaderboardButton : MonoBehaviour {
+	void OnMouseUp()
+    {
+        NotificationCenter.DefaultCenter.PostNotification(this, "LeaderboardButtonMouseUp");
+    }
+}
