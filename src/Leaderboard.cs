@@ -196,7 +196,7 @@ public class Leaderboard : MonoBehaviour
             string[] textlist = GetScoresAttempt.text.Split(new string[] { "\n", "\t" }, System.StringSplitOptions.RemoveEmptyEntries);
             string[] Scores = new string[Mathf.FloorToInt(textlist.Length / 2)];
             string[] Countries = new string[Scores.Length];
-            for (int i = 0; i < textlist.Length; i++)
+            for (int i = 0; i < Scores.Length * 2; i++)
             {
                 if (i % 2 == 0)
                 {
