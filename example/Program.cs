@@ -141,10 +141,11 @@ public class Scene
 			break;
 		case "hit":
 			// The physics stand-in: the ball's collider enters the lowest path piece.
-			if (Pieces().Length == 0)
+			Segment[] pieces = Pieces();
+			if (pieces.Length == 0)
 				Console.WriteLine("no path piece to hit");
 			else
-				Pieces()[0].SendMessage("OnTriggerEnter2D", GameObject.FindGameObjectWithTag(Tags.PlayerCollider).GetComponent<Collider2D>());
+				pieces[0].SendMessage("OnTriggerEnter2D", GameObject.FindGameObjectWithTag(Tags.PlayerCollider).GetComponent<Collider2D>());
 			break;
 		case "click":
 			GameObject target = GameObject.Find(words.Length > 1 ? words[1] : string.Empty);

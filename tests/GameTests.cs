@@ -172,7 +172,7 @@ public class GameTests : SceneTest
 	}
 
 	[Fact]
-	public void MarkersStandAtTheRecordAndTheAverage()
+	public void MarkersStandAtTheRecordAndTheAverageAndStatsSurviveARestart()
 	{
 		Lose(60);
 		Assert.Equal(Gc.recordScore * 10, GameObject.Find("Record").transform.position.y, 2);

@@ -25,6 +25,19 @@ public class OnlineTests : SceneTest
 	}
 
 	[Fact]
+	public void AnOddTrailingEntryIsIgnored()
+	{
+		int port = FreePort();
+		using (new ScoreServer(port, string.Empty))
+		{
+			Load("http://127.0.0.1:" + port + "/");
+			Lose(100);
+			Play("click LeaderboardButton", "wait 1");
+			Assert.Equal("1. ----- -----", Row(0));
+		}
+	}
+
+	[Fact]
 	public void LeaderboardAndWorldRecordComeFromTheServer()
 	{
 		int port = FreePort();

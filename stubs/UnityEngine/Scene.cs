@@ -33,7 +33,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Awake, then Start, where they are due before a behaviour's first update.</summary>
-		static void Wake(MonoBehaviour b)
+		static void Wake(MonoBehaviour b, bool start = true)
 		{
 			if (!b.gameObject.activeInHierarchy)
 				return;
@@ -42,7 +42,7 @@ namespace UnityEngine
 				b.awoken = true;
 				b.Call("Awake");
 			}
-			if (!b.started && b.enabled)
+			if (start && !b.started && b.enabled)
 			{
 				b.started = true;
 				b.Call("Start");
@@ -64,13 +64,7 @@ namespace UnityEngine
 		{
 			MonoBehaviour[] all = Behaviours();
 			foreach (MonoBehaviour b in all)
-			{
-				if (!b.awoken && b.gameObject.activeInHierarchy)
-				{
-					b.awoken = true;
-					b.Call("Awake");
-				}
-			}
+				Wake(b, false);
 			foreach (MonoBehaviour b in all)
 				Wake(b);
 			Send("FixedUpdate");
