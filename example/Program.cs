@@ -46,7 +46,7 @@ public class Scene
 			Piece(WayPosition.MIDDLE, WayPosition.LEFT), Piece(WayPosition.RIGHT, WayPosition.MIDDLE) };
 
 		Make("Distance").AddComponent<GUIText>().gameObject.AddComponent<DistanceScript>();
-		GameObject label = Make("Distancemetr", "Untagged", new Vector3(60, 200, 0));
+		GameObject label = Make("Distancemetr", "Untagged", new Vector3(60, -200, 0));
 		label.AddComponent<TextMesh>();
 		label.AddComponent<Renderer>();
 		label.AddComponent<DistancemetrScript>();

@@ -31,8 +31,8 @@ public class DistancemetrScript : MonoBehaviour {
         NotificationCenter.DefaultCenter.AddObserver(this, Notifications.RestartGame);
         NotificationCenter.DefaultCenter.AddObserver(this, Notifications.LoseGame);
         
-        // Only the Y of this sum is used, as a fixed vertical offset from the ball.
-        playerRelativePos = player.transform.position + transform.position;
+        // Only the Y of this difference is used, as a fixed vertical offset from the ball.
+        playerRelativePos = transform.position - player.transform.position;
 	}
     
     void LateUpdate()

@@ -41,9 +41,8 @@ public class EndGameGUI : MonoBehaviour
 
     void Update()
     {
-        // Lerp approaches alpha 1 without reaching it exactly, so this branch keeps running while
-        // shown.
-        if(retryButton.color.a != 1 && fadeInRetryButton)
+        // This branch keeps running while shown, also once alpha reaches 1.
+        if(fadeInRetryButton)
         {
             retryButton.color = Color.Lerp(retryButton.color, new Color(retryButton.color.r, retryButton.color.g, retryButton.color.b, 1), Time.deltaTime * 2);
             if(!retryButton.gameObject.activeInHierarchy)

@@ -38,9 +38,11 @@ public class Leaderboard : MonoBehaviour
         // activate/deactivate lines
         for (int i = 0; i < rowArray.Length; i++)
         {
-            rowArray[i].rank.SetActive(fadeIn);
-            rowArray[i].score.SetActive(fadeIn);
-            rowArray[i].country.SetActive(fadeIn);
+            // The extra row shows only for a rank beyond the table.
+            bool active = fadeIn && (i < size || rank > size);
+            rowArray[i].rank.SetActive(active);
+            rowArray[i].score.SetActive(active);
+            rowArray[i].country.SetActive(active);
 
             if (fadeIn == true)
             {
@@ -147,6 +149,8 @@ public class Leaderboard : MonoBehaviour
             }
             else if (rank > 0)
             {
+                ClearColors();
+                previousRank = rank;
                 // color
                 rowArray[size].rank.guiText.color = Color.green;
                 // For ranks past the table, the extra row shows the local record, since its score

@@ -65,7 +65,7 @@ public class RecordGUIScript : MonoBehaviour
             }
             else
             {
-                numRecord = string.Format("{0:N1}", worldRecord[0]);
+                numRecord = string.Format("{0:N1}", float.Parse(worldRecord[0], System.Globalization.CultureInfo.InvariantCulture));
                 numRecord += "\n(" + worldRecord[1] + ")";
             }
         }

@@ -180,6 +180,7 @@ public class SegmentsController : MonoBehaviour {
 					// is turned again.
 					s.transform.rotation = Quaternion.identity;
 					this.activedSegments.Remove(s);
+					i--;
 				}
 			}
 			break;
@@ -203,7 +204,7 @@ public class SegmentsController : MonoBehaviour {
 			this.nextColor = this.colors[UnityEngine.Random.Range(0, this.colors.Length)];
 			this.colorTimer = 0.0f;
 		}
-		this.colorTimer += Time.fixedDeltaTime;
+		this.colorTimer += Time.deltaTime;
 		// With colorChangeFactor 2 at 60 fps, about 3% of the gap closes per frame.
 		this.currentColor = Color.Lerp(this.currentColor, this.nextColor, Time.deltaTime * this.colorChangeFactor);
 	}

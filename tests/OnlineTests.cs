@@ -49,7 +49,7 @@ public class OnlineTests : SceneTest
 				client.GetStringAsync(server + "AddScore.php?id=other" + i + "&score=" + (i < 14 ? 1000 + i : 0.5)).Wait();
 			Load(server);
 			Lose(100);
-			Assert.Equal("World record: 1013\n(Latvia)\nRecord: " + Gc.recordScore.ToString("N1") + "\nWorld rank: 15", Find<GUIText>("WorldRecord").text);
+			Assert.Equal("World record: " + 1013f.ToString("N1") + "\n(Latvia)\nRecord: " + Gc.recordScore.ToString("N1") + "\nWorld rank: 15", Find<GUIText>("WorldRecord").text);
 			Play("click LeaderboardButton", "wait 1");
 			Assert.Equal("1. 1013 Latvia", Row(0));
 			Assert.Equal("15. " + Gc.recordScore + " Latvia", Row(14));
