@@ -123,7 +123,7 @@ public class Leaderboard : MonoBehaviour
 
         if (updateTimer >= updatePeriod)
         {
-            rank = OnlineScore.GerRank();            
+            rank = OnlineScore.GetRank();            
             
             StartCoroutine(doGetTopScores());
 

@@ -38,7 +38,7 @@ public class OnlineScore : MonoBehaviour
         instance.StartCoroutine(instance.doAddScore(score));
     }
 
-    public static int GerRank()
+    public static int GetRank()
     {
         return rank;
     }

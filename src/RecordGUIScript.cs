@@ -37,7 +37,7 @@ public class RecordGUIScript : MonoBehaviour
             return;
         }
 
-        worldRank = OnlineScore.GerRank();
+        worldRank = OnlineScore.GetRank();
 
         string numRank = string.Empty;
         if (OnlineScore.IsRankError())

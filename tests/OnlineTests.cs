@@ -17,7 +17,7 @@ public class OnlineTests : SceneTest
 		Lose(100);
 		Assert.True(OnlineScore.IsRankError());
 		Assert.True(OnlineScore.IsWorldRecordError());
-		Assert.Equal(-1, OnlineScore.GerRank());
+		Assert.Equal(-1, OnlineScore.GetRank());
 		Assert.EndsWith("World record: error\n\nRecord: " + Gc.recordScore.ToString("N1") + "\nWorld rank: error", Find<GUIText>("WorldRecord").text);
 		Play("click LeaderboardButton", "wait 1");
 		Assert.Equal("1. ----- -----", Row(0));
