@@ -64,7 +64,7 @@ public class Leaderboard : MonoBehaviour
         for (int i = 0; i < rowArray.Length; i++)
         {
             // rank
-            rowArray[i].rank = Instantiate(BaseGUIText, (Vector3)LeftTextPosition, Quaternion.identity) as GameObject;
+            rowArray[i].rank = Instantiate(BaseGUIText, LeftTextPosition, Quaternion.identity) as GameObject;
             rowArray[i].rank.transform.parent = transform; // just nesting things in the hierarchy
 
             // Setting text anchor
@@ -76,7 +76,7 @@ public class Leaderboard : MonoBehaviour
             rowArray[i].rank.name = "Rank_" + i;
 
             // score
-            rowArray[i].score = Instantiate(BaseGUIText, (Vector3)CentreTextPosition, Quaternion.identity) as GameObject;
+            rowArray[i].score = Instantiate(BaseGUIText, CentreTextPosition, Quaternion.identity) as GameObject;
             rowArray[i].score.transform.parent = transform; // just nesting things in the hierarchy
 
             // Setting text anchor
@@ -87,7 +87,7 @@ public class Leaderboard : MonoBehaviour
             rowArray[i].score.name = "Score_" + i;
 
             // country
-            rowArray[i].country = Instantiate(BaseGUIText, (Vector3)RightTextPosition, Quaternion.identity) as GameObject;
+            rowArray[i].country = Instantiate(BaseGUIText, RightTextPosition, Quaternion.identity) as GameObject;
             rowArray[i].country.transform.parent = transform; // just nesting things in the hierarchy
 
             // Setting text anchor
